@@ -1,0 +1,267 @@
+using UnityEngine;
+
+public partial class LoopHandler : MonoBehaviour {
+void LoadMenuAssets() {
+// Social Gaming button Texture Resource load
+Texture2D texSocialGaming = null;
+if (devicePlatform == PLATFORM_ANDROID || devicePlatform == PLATFORM_DESKTOP) texSocialGaming= (Texture2D)Resources.Load("Textures/UI_Social/button_play_games_256");
+	else if (devicePlatform == PLATFORM_IOS) texSocialGaming= (Texture2D)Resources.Load("Textures/UI_Social/button_game_center_256");
+// UI elements Texture resources load
+if (fillStarTexture == null) fillStarTexture = (Texture2D)Resources.Load("Textures/UI_Menu/star_fill_256");
+if (emptyStarTexture == null) emptyStarTexture = (Texture2D)Resources.Load("Textures/UI_Menu/star_empty_256");
+buttonMusicOnTex = (Texture2D)Resources.Load("Textures/UI_Menu/button_music_on_256");
+buttonMusicOffTex = (Texture2D)Resources.Load("Textures/UI_Menu/button_music_off_256");
+buttonSoundOnTex = (Texture2D)Resources.Load("Textures/UI_Menu/button_sound_on_256");
+buttonSoundOffTex = (Texture2D)Resources.Load("Textures/UI_Menu/button_sound_off_256");
+buttonHowToOnTex = (Texture2D)Resources.Load("Textures/UI_Menu/button_tutorial_on_256");
+buttonHowToOffTex = (Texture2D)Resources.Load("Textures/UI_Menu/button_tutorial_off_256");
+worldsSnapTexList[0] = (Texture2D)Resources.Load("Textures/UI_Worlds_Snaps/button_Hills_512");
+worldsSnapTexList[1] = (Texture2D)Resources.Load("Textures/UI_Worlds_Snaps/button_Sea_512");
+worldsSnapTexList[2] = (Texture2D)Resources.Load("Textures/UI_Worlds_Snaps/button_Jungle_512");
+worldsSnapTexList[3] = (Texture2D)Resources.Load("Textures/UI_Worlds_Snaps/button_Desert_512");
+worldsSnapTexList[4] = (Texture2D)Resources.Load("Textures/UI_Worlds_Snaps/button_Mountains_512");
+worldsSnapTexList[5] = (Texture2D)Resources.Load("Textures/UI_Worlds_Snaps/button_Space_512");
+buttonStageUnlockedTex = (Texture2D)Resources.Load("Textures/UI_Menu/level_button_unlocked_128");
+buttonStageLockedTex = (Texture2D)Resources.Load("Textures/UI_Menu/level_button_locked_128");		
+buttonSocialGamingRenderer.material.mainTexture = texSocialGaming;
+if (enableMusic == 1) buttonMusicRenderer.material.mainTexture = buttonMusicOnTex;
+	else buttonMusicRenderer.material.mainTexture = buttonMusicOffTex;
+if (enableSound == 1) buttonSoundRenderer.material.mainTexture = buttonSoundOnTex;
+	else buttonSoundRenderer.material.mainTexture = buttonSoundOffTex;
+if (enableHowToPlay == 1) buttonHowToRenderer.material.mainTexture = buttonHowToOnTex;
+	else buttonHowToRenderer.material.mainTexture = buttonHowToOffTex;
+
+if (loopMainState != SPLASH_STATE) {
+// UI elements Texture resources load
+	Texture2D texLOGO = (Texture2D)Resources.Load("Textures/UI_Menu/game_LOGO_512");
+	Texture2D texBG1 = (Texture2D)Resources.Load("Textures/Menu_Backgrounds/Presentation_Screen_Down_1024");
+	Texture2D texWorldPadlock = (Texture2D)Resources.Load("Textures/UI_Menu/padlock_256");
+	Texture2D texButtonStart = (Texture2D)Resources.Load("Textures/UI_Menu/button_start_512");
+	Texture2D texButtonPurchase = (Texture2D)Resources.Load("Textures/UI_Menu/remove_ads_button_512");
+	Texture2D texButtonMG = (Texture2D)Resources.Load("Textures/UI_Menu/button_mgames_512");
+	Texture2D texButtonOptions = (Texture2D)Resources.Load("Textures/UI_Menu/button_settings_256");
+	Texture2D texButtonSCOMET = (Texture2D)Resources.Load("Textures/UI_Social/button_tiny_comet_256");
+	Texture2D texButtonQuit = null;
+	if (devicePlatform != PLATFORM_IOS) texButtonQuit = (Texture2D)Resources.Load("Textures/UI_Menu/button_quit_256");
+	Texture2D texButtonBack = (Texture2D)Resources.Load("Textures/UI_Menu/button_back_512");
+	Texture2D texButtonClear = (Texture2D)Resources.Load("Textures/UI_Menu/button_clear_256");
+	Texture2D texButArrowRX = (Texture2D)Resources.Load("Textures/UI_Menu/menu_arrow_right_256");
+	Texture2D texButArrowLX = (Texture2D)Resources.Load("Textures/UI_Menu/menu_arrow_left_256");
+	eTitleRenderer.material.mainTexture = texLOGO;
+	eWorldStarsCollectedRenderer.material.mainTexture = fillStarTexture;
+	eWorldPadlockRenderer.material.mainTexture = texWorldPadlock;
+	eStage01Star1Renderer.material.mainTexture = emptyStarTexture;	eStage01Star2Renderer.material.mainTexture = emptyStarTexture;	eStage01Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage02Star1Renderer.material.mainTexture = emptyStarTexture;	eStage02Star2Renderer.material.mainTexture = emptyStarTexture;	eStage02Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage03Star1Renderer.material.mainTexture = emptyStarTexture;	eStage03Star2Renderer.material.mainTexture = emptyStarTexture;	eStage03Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage04Star1Renderer.material.mainTexture = emptyStarTexture;	eStage04Star2Renderer.material.mainTexture = emptyStarTexture;	eStage04Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage05Star1Renderer.material.mainTexture = emptyStarTexture;	eStage05Star2Renderer.material.mainTexture = emptyStarTexture;	eStage05Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage06Star1Renderer.material.mainTexture = emptyStarTexture;	eStage06Star2Renderer.material.mainTexture = emptyStarTexture;	eStage06Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage07Star1Renderer.material.mainTexture = emptyStarTexture;	eStage07Star2Renderer.material.mainTexture = emptyStarTexture;	eStage07Star3Renderer.material.mainTexture = emptyStarTexture;
+	eStage08Star1Renderer.material.mainTexture = emptyStarTexture;	eStage08Star2Renderer.material.mainTexture = emptyStarTexture;	eStage08Star3Renderer.material.mainTexture = emptyStarTexture;
+	bgMain02Renderer.material.mainTexture = texBG1;
+	buttonStartRenderer.material.mainTexture = texButtonStart;
+	buttonPurchaseRenderer.material.mainTexture = texButtonPurchase;
+	buttonMoreGamesRenderer.material.mainTexture = texButtonMG;
+	buttonOptionsRenderer.material.mainTexture = texButtonOptions;
+	buttonSocialCometRenderer.material.mainTexture = texButtonSCOMET;
+	if (devicePlatform != PLATFORM_IOS) buttonQuitRenderer.material.mainTexture = texButtonQuit;
+	buttonBack1Renderer.material.mainTexture = texButtonBack;
+	buttonBack2Renderer.material.mainTexture = texButtonBack;
+	buttonBack3Renderer.material.mainTexture = texButtonBack;
+	buttonClearRenderer.material.mainTexture = texButtonClear;
+	buttonWorldSnapRenderer.material.mainTexture = worldsSnapTexList[currentWorldSnapshot];
+	buttonArrowRXRenderer.material.mainTexture = texButArrowRX;
+	buttonArrowLXRenderer.material.mainTexture = texButArrowLX;
+	buttonStage01Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage02Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage03Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage04Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage05Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage06Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage07Renderer.material.mainTexture = buttonStageUnlockedTex;
+	buttonStage08Renderer.material.mainTexture = buttonStageUnlockedTex;
+	AudioManager.LoadMenuAssets();
+}
+shootingStarGeneratorScript.LoadMenuAssets();
+}
+
+void LoadInGameAssets() {
+// UI elements Texture resources load
+Texture2D texFrameInGame = (Texture2D)Resources.Load("Textures/UI_InGame/frame_512");
+Texture2D texButtonNext = (Texture2D)Resources.Load("Textures/UI_InGame/button_forward_256");
+Texture2D texButtonMenu = (Texture2D)Resources.Load("Textures/UI_InGame/button_menu_256");
+Texture2D texButtonPause = (Texture2D)Resources.Load("Textures/UI_InGame/button_pause_256");
+Texture2D texButtonResume = (Texture2D)Resources.Load("Textures/UI_InGame/button_play_256");
+Texture2D texButtonRetry = (Texture2D)Resources.Load("Textures/UI_InGame/button_replay_256");
+buttonMenuRenderer.material.mainTexture = texButtonMenu;
+buttonResumeRenderer.material.mainTexture = texButtonResume;
+buttonResume2Renderer.material.mainTexture = texButtonResume;
+buttonRetryRenderer.material.mainTexture = texButtonRetry;
+buttonNextStageRenderer.material.mainTexture = texButtonNext;
+buttonPauseRenderer.material.mainTexture = texButtonPause;
+eFrameInGameRenderer.material.mainTexture = texFrameInGame;
+eStar1InGameRenderer.material.mainTexture = emptyStarTexture;
+eStar2InGameRenderer.material.mainTexture = emptyStarTexture;
+eStar3InGameRenderer.material.mainTexture = emptyStarTexture;
+if (enableHowToPlay == 1) howToScript.LoadInGameAssets();
+}
+
+void UnloadMenuAssets() {
+eTitleRenderer.material.mainTexture = null;
+eWorldStarsCollectedRenderer.material.mainTexture = null;
+eWorldPadlockRenderer.material.mainTexture = null;
+eStage01Star1Renderer.material.mainTexture = null;	eStage01Star2Renderer.material.mainTexture = null;	eStage01Star3Renderer.material.mainTexture = null;
+eStage02Star1Renderer.material.mainTexture = null;	eStage02Star2Renderer.material.mainTexture = null;	eStage02Star3Renderer.material.mainTexture = null;
+eStage03Star1Renderer.material.mainTexture = null;	eStage03Star2Renderer.material.mainTexture = null;	eStage03Star3Renderer.material.mainTexture = null;
+eStage04Star1Renderer.material.mainTexture = null;	eStage04Star2Renderer.material.mainTexture = null;	eStage04Star3Renderer.material.mainTexture = null;
+eStage05Star1Renderer.material.mainTexture = null;	eStage05Star2Renderer.material.mainTexture = null;	eStage05Star3Renderer.material.mainTexture = null;
+eStage06Star1Renderer.material.mainTexture = null;	eStage06Star2Renderer.material.mainTexture = null;	eStage06Star3Renderer.material.mainTexture = null;
+eStage07Star1Renderer.material.mainTexture = null;	eStage07Star2Renderer.material.mainTexture = null;	eStage07Star3Renderer.material.mainTexture = null;
+eStage08Star1Renderer.material.mainTexture = null;	eStage08Star2Renderer.material.mainTexture = null;	eStage08Star3Renderer.material.mainTexture = null;
+bgMain02Renderer.material.mainTexture = null;
+buttonStartRenderer.material.mainTexture = null;
+buttonPurchaseRenderer.material.mainTexture = null;
+buttonMoreGamesRenderer.material.mainTexture = null;
+buttonOptionsRenderer.material.mainTexture = null;
+buttonSocialCometRenderer.material.mainTexture = null;
+buttonSocialGamingRenderer.material.mainTexture = null;
+if (devicePlatform != PLATFORM_IOS) buttonQuitRenderer.material.mainTexture = null;
+buttonBack1Renderer.material.mainTexture = null;
+buttonBack2Renderer.material.mainTexture = null;
+buttonBack3Renderer.material.mainTexture = null;
+buttonClearRenderer.material.mainTexture = null;
+buttonHowToRenderer.material.mainTexture = null;
+buttonMusicRenderer.material.mainTexture = null;
+buttonSoundRenderer.material.mainTexture = null;
+buttonWorldSnapRenderer.material.mainTexture = null;
+buttonArrowRXRenderer.material.mainTexture = null;
+buttonArrowLXRenderer.material.mainTexture = null;
+buttonStage01Renderer.material.mainTexture = null;
+buttonStage02Renderer.material.mainTexture = null;
+buttonStage03Renderer.material.mainTexture = null;
+buttonStage04Renderer.material.mainTexture = null;
+buttonStage05Renderer.material.mainTexture = null;
+buttonStage06Renderer.material.mainTexture = null;
+buttonStage07Renderer.material.mainTexture = null;
+buttonStage08Renderer.material.mainTexture = null;
+buttonMusicOnTex = null; 
+buttonMusicOffTex = null;
+buttonSoundOnTex = null;
+buttonSoundOffTex = null;
+buttonHowToOnTex = null;
+buttonHowToOffTex = null;
+worldsSnapTexList[0] = null;
+worldsSnapTexList[1] = null;
+worldsSnapTexList[2] = null;
+worldsSnapTexList[3] = null;
+worldsSnapTexList[4] = null;
+worldsSnapTexList[5] = null;
+buttonStageUnlockedTex = null;
+buttonStageLockedTex = null;
+AudioManager.UnloadMenuAssets();
+shootingStarGeneratorScript.UnloadMenuAssets();
+}
+
+void UnloadInGameAssets() {
+buttonMenuRenderer.material.mainTexture = null;
+buttonResumeRenderer.material.mainTexture = null;
+buttonResume2Renderer.material.mainTexture = null;
+buttonRetryRenderer.material.mainTexture = null;
+buttonNextStageRenderer.material.mainTexture = null;
+buttonPauseRenderer.material.mainTexture = null;
+eFrameInGameRenderer.material.mainTexture = null;
+eStar1InGameRenderer.material.mainTexture = null;
+eStar2InGameRenderer.material.mainTexture = null;
+eStar3InGameRenderer.material.mainTexture = null;
+if (enableHowToPlay == 1) howToScript.UnloadInGameAssets();
+}
+
+void ActivateUI(bool b1, bool b2) {
+	eTitleRenderer.gameObject.active = b1;
+	eWorldStarsCollectedRenderer.gameObject.active = b1;
+	eWorldPadlockRenderer.gameObject.active = b1;
+	eStage01Star1Renderer.gameObject.active = b1;	eStage01Star2Renderer.gameObject.active = b1;	eStage01Star3Renderer.gameObject.active = b1;
+	eStage02Star1Renderer.gameObject.active = b1;	eStage02Star2Renderer.gameObject.active = b1;	eStage02Star3Renderer.gameObject.active = b1;
+	eStage03Star1Renderer.gameObject.active = b1;	eStage03Star2Renderer.gameObject.active = b1;	eStage03Star3Renderer.gameObject.active = b1;
+	eStage04Star1Renderer.gameObject.active = b1;	eStage04Star2Renderer.gameObject.active = b1;	eStage04Star3Renderer.gameObject.active = b1;
+	eStage05Star1Renderer.gameObject.active = b1;	eStage05Star2Renderer.gameObject.active = b1;	eStage05Star3Renderer.gameObject.active = b1;
+	eStage06Star1Renderer.gameObject.active = b1;	eStage06Star2Renderer.gameObject.active = b1;	eStage06Star3Renderer.gameObject.active = b1;
+	eStage07Star1Renderer.gameObject.active = b1;	eStage07Star2Renderer.gameObject.active = b1;	eStage07Star3Renderer.gameObject.active = b1;
+	eStage08Star1Renderer.gameObject.active = b1;	eStage08Star2Renderer.gameObject.active = b1;	eStage08Star3Renderer.gameObject.active = b1;
+	bgMain02Renderer.gameObject.active = b1;
+	if (!isSamsungAndroidMarket && !isContent1Unlocked) buttonPurchaseRenderer.gameObject.active = b1; else buttonPurchaseRenderer.gameObject.active = false;
+	buttonStartRenderer.gameObject.active = b1;
+	buttonMoreGamesRenderer.gameObject.active = b1;
+	buttonOptionsRenderer.gameObject.active = b1;
+	buttonSocialCometRenderer.gameObject.active = b1;
+	if (!isSamsungAndroidMarket || samsungSocialGaming ) buttonSocialGamingRenderer.gameObject.active = b1; else buttonSocialGamingRenderer.gameObject.active = false;
+	if (devicePlatform != PLATFORM_IOS) buttonQuitRenderer.gameObject.active = b1; else buttonQuitRenderer.gameObject.active = false;
+	buttonBack1Renderer.gameObject.active = b1;
+	buttonBack2Renderer.gameObject.active = b1;
+	buttonBack3Renderer.gameObject.active = b1;
+	buttonClearRenderer.gameObject.active = b1;
+	buttonHowToRenderer.gameObject.active = b1;
+	buttonMusicRenderer.gameObject.active = b1;
+	buttonSoundRenderer.gameObject.active = b1;
+	buttonWorldSnapRenderer.gameObject.active = b1;
+	buttonArrowRXRenderer.gameObject.active = b1;
+	buttonArrowLXRenderer.gameObject.active = b1;
+	buttonStage01Renderer.gameObject.active = b1;
+	buttonStage02Renderer.gameObject.active = b1;
+	buttonStage03Renderer.gameObject.active = b1;
+	buttonStage04Renderer.gameObject.active = b1;
+	buttonStage05Renderer.gameObject.active = b1;
+	buttonStage06Renderer.gameObject.active = b1;
+	buttonStage07Renderer.gameObject.active = b1;
+	buttonStage08Renderer.gameObject.active = b1;
+	textWorldName.gameObject.active = b1;
+	textWorldNumber.gameObject.active = b1;
+	textWorldStarsCollected.gameObject.active = b1;
+	textStages.gameObject.active = b1;
+	textStageNumber01.gameObject.active = b1;
+	textStageNumber02.gameObject.active = b1;
+	textStageNumber03.gameObject.active = b1;
+	textStageNumber04.gameObject.active = b1;
+	textStageNumber05.gameObject.active = b1;
+	textStageNumber06.gameObject.active = b1;
+	textStageNumber07.gameObject.active = b1;
+	textStageNumber08.gameObject.active = b1;
+	textCreditsCode.gameObject.active = b1;
+	textCreditsCoder1.gameObject.active = b1;
+	textCreditsCoder2.gameObject.active = b1;
+	textCreditsGraphics.gameObject.active = b1;
+	textCreditsArtist1.gameObject.active = b1;
+	textCreditsMusic.gameObject.active = b1;
+	textCreditsMusician1.gameObject.active = b1;
+	textCreditsMusician2.gameObject.active = b1;
+	textCreditsSpecialThx.gameObject.active = b1;
+	textCreditsThx1.gameObject.active = b1;
+	textCreditsThx2.gameObject.active = b1;
+	textGameVersion.gameObject.active = b1;
+	
+	buttonMenuRenderer.gameObject.active = b2;
+	buttonResumeRenderer.gameObject.active = b2;
+	buttonResume2Renderer.gameObject.active = b2;
+	buttonRetryRenderer.gameObject.active = b2;
+	buttonNextStageRenderer.gameObject.active = b2;
+	buttonPauseRenderer.gameObject.active = b2;
+	eFrameInGameRenderer.gameObject.active = b2;
+	eStar1InGameRenderer.gameObject.active = b2;
+	eStar2InGameRenderer.gameObject.active = b2;
+	eStar3InGameRenderer.gameObject.active = b2;
+	textPause.gameObject.active = b2;
+	textGameOver.gameObject.active = b2;
+	textStageClear.gameObject.active = b2;
+	textLevel.gameObject.active = b2;
+	textLevelCounter.gameObject.active = b2;
+	textCombo.gameObject.active = b2;
+	textCombo2.gameObject.active = b2;
+	textShootCounter.gameObject.active = b2;
+	textLoading.gameObject.active = b2;
+	textStatEnergyAbsorb.gameObject.active = b2;
+	textStatMaxCombo.gameObject.active = b2;
+	textStatMaxHit.gameObject.active = b2;
+	if (devicePlatform == PLATFORM_IOS) textCurrentUnlockedAchievement.gameObject.active = b2;
+		else textCurrentUnlockedAchievement.gameObject.active = false;
+}
+}
