@@ -187,7 +187,7 @@ public class HowToManager : MonoBehaviour
 	/// <summary>
 	/// Start this instance.
 	/// </summary>
-	public override void Start()
+	public virtual void Start()
 	{
 		if (LoopHandler.deviceScreenAR == LoopHandler.SCREEN_AR_3_2)
 		{
@@ -462,7 +462,7 @@ public class HowToManager : MonoBehaviour
 	/// <summary>
 	/// Loads the in game assets.
 	/// </summary>
-	public override void LoadInGameAssets()
+	public virtual void LoadInGameAssets()
 	{
 		bgRenderer_howto1.material.mainTexture = (Texture)Resources.Load("Textures/UI_InGame/howto_bg_256");
 		bgRenderer_howto2.material.mainTexture = bgRenderer_howto1.material.mainTexture;
@@ -589,7 +589,7 @@ public class HowToManager : MonoBehaviour
 	/// <summary>
 	/// Unloads the in game assets.
 	/// </summary>
-	public override void UnloadInGameAssets()
+	public virtual void UnloadInGameAssets()
 	{
 		bgRenderer_howto1.material.mainTexture = null;
 		bgRenderer_howto2.material.mainTexture = null;
@@ -713,7 +713,7 @@ public class HowToManager : MonoBehaviour
 	/// <summary>
 	/// Init this instance.
 	/// </summary>
-	public override void Init()
+	public virtual void Init()
 	{
 		for (int i = 0; i < LoopHandler.howToTextsNeededList.Length; i++)
 		{
@@ -729,7 +729,7 @@ public class HowToManager : MonoBehaviour
 	/// <summary>
 	/// Clear this instance.
 	/// </summary>
-	public override void Clear()
+	public virtual void Clear()
 	{
 		if (currentHowToID != -1 && LoopHandler.howToTextsNeededList[currentHowToID] == 1)
 		{
@@ -762,7 +762,7 @@ public class HowToManager : MonoBehaviour
 	/// <summary>
 	/// Main this instance.
 	/// </summary>
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

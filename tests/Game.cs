@@ -1,0 +1,75 @@
+// Test helper: the game as the example starts it, on a fresh set of statics and a temporary prefs file,
+// driven through the device console; device events are read from Player.Events.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using RainbowTrail.Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RainbowTrail.Tests
+{
+    public sealed class Game : IDisposable
+    {
+        static List<(FieldInfo field, object value)> initialStatics;
+        public readonly string PrefsFile = Path.GetTempFileName();
+        readonly StringWriter screen = new StringWriter();
+        readonly DeviceConsole console;
+
+        public Game(params string[] args) : this(null, args) { }
+
+        // prefsFile: start on the prefs an earlier game left
+        public Game(string prefsFile, params string[] args)
+        {
+            RestoreStatics();
+            if (prefsFile != null) File.Copy(prefsFile, PrefsFile, true);
+            else File.Delete(PrefsFile);
+            Player.Output = null;
+            UnityEngine.Random.seed = 7;
+            Host.Start(args.Concat(new[] { "--prefs", PrefsFile }).ToArray());
+            console = new DeviceConsole(screen);
+        }
+
+        // Every static of the game and the stand-ins back to its value before any game ran.
+        static void RestoreStatics()
+        {
+            var types = new[] { typeof(LoopHandler).Assembly, typeof(Player).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition).ToList();
+            if (initialStatics == null)
+            {
+                foreach (var t in types) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                initialStatics = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
+            }
+            Player.Reset();
+            foreach (var (field, value) in initialStatics) field.SetValue(null, Copy(value));
+        }
+
+        static object Copy(object value) => value is Array a ? a.Clone() : value;
+
+        public string Do(params string[] commands)
+        {
+            screen.GetStringBuilder().Clear();
+            foreach (var c in commands) console.Execute(c);
+            Assert.Empty(Player.Errors);
+            return screen.ToString();
+        }
+
+        public string Look() => Do("look");
+
+        // From the start to the main menu, its camera still.
+        public Game ToMainMenu()
+        {
+            Do("wait 12");
+            Assert.Equal(LoopHandler.MAIN_STATE, LoopHandler.loopMainState);
+            return this;
+        }
+
+        public bool Printed(string deviceEvent) => Player.Events.Any(e => e.Contains(deviceEvent));
+
+        public void Dispose() { File.Delete(PrefsFile); }
+    }
+}
