@@ -22,8 +22,10 @@ namespace RainbowTrail.Tests
 
         public Game(params string[] args) : this(null, args) { }
 
-        // prefsFile: start on the prefs an earlier game left
-        public Game(string prefsFile, params string[] args)
+        // Starts on the prefs an earlier game left.
+        public static Game WithPrefs(string prefsFile, params string[] args) => new Game(prefsFile, args);
+
+        Game(string prefsFile, string[] args)
         {
             RestoreStatics();
             if (prefsFile != null) File.Copy(prefsFile, PrefsFile, true);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player itself: the levels the host registers, the frame loop (Awake, Start, Update,
 // coroutines, LateUpdate at 60 frames a second), the rigidbodies and trigger contacts, what the camera sees,
-// Destroy at the end of the frame, Instantiate, and the device's pointer, keys, suspend and quit.
+// Destroy at the end of the frame, Instantiate, and the device's pointer, keys, suspend and quit (which, as
+// Unity does, writes the PlayerPrefs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,6 +75,7 @@ namespace UnityEngine
             if (HasQuit) return;
             Print("quit");
             Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
             HasQuit = true;
         }
 
