@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using RainbowTrail.Example;
 using UnityEngine;
+using RainbowTrail.Example;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -68,6 +68,37 @@ namespace RainbowTrail.Tests
             Do("wait 12");
             Assert.Equal(LoopHandler.MAIN_STATE, LoopHandler.loopMainState);
             return this;
+        }
+
+        // From the main menu into a stage of world 1, the cannon turned in and how-to panel 1 closed.
+        public Game ToStage(int stage = 1)
+        {
+            ToMainMenu();
+            Do("click buttonStart", "wait 2", "click buttonWorldSnap", "wait 2", $"click buttonStage0{stage}", "wait 4");
+            Assert.Equal(LoopHandler.INGAME_STATE, LoopHandler.loopMainState);
+            Assert.True(LoopHandler.gameInPause);
+            Do("click buttonResume2");
+            Assert.False(LoopHandler.gameInPause);
+            return this;
+        }
+
+        public static GameObject[] Named(string prefix) => Player.Objects().Where(go => go.name.StartsWith(prefix)).ToArray();
+
+        // An element of the game's own prefabs dropped where the generator would put it, waited for until it lives.
+        public ElementHandler Drop(string prefab, float x, float y)
+        {
+            var template = ((GameObject)Resources.Load("Prefabs/Elements/" + prefab)).transform;
+            var element = (Transform)UnityEngine.Object.Instantiate(template, new Vector3(x, y, 0), template.rotation);
+            element.parent = GeneratorHandler.generatorTransform;
+            element.rigidbody.useGravity = false;
+            var handler = element.GetComponent<ElementHandler>();
+            for (int i = 0; i < 400 && !(handler.elementState == ElementHandler.LIVE && !LoopHandler.gameInPause && !LoopHandler.needHowToPlayPause && CannonHandler.currentCometsOnScreen == 0); i++)
+            {
+                Do("wait 0.05");
+                if (LoopHandler.gameInPause) Do("click buttonResume2");
+                if (element.rigidbody != null) element.rigidbody.useGravity = false;
+            }
+            return handler;
         }
 
         public bool Printed(string deviceEvent) => Player.Events.Any(e => e.Contains(deviceEvent));
