@@ -81,6 +81,8 @@ namespace RainbowTrail.Example
             }
         }
 
+        static readonly string[] InGameButtons = { "buttonMenu", "buttonResume", "buttonResume2", "buttonRetry", "buttonNextStage", "buttonPause" };
+
         static readonly string[] PanelNames = { "buttonMenu", "buttonResume", "buttonRetry", "buttonNextStage", "eFrameInGame", "eStar1InGame", "eStar2InGame", "eStar3InGame" };
 
         static Vector3 PanelPlace(string name)
@@ -120,7 +122,8 @@ namespace RainbowTrail.Example
                 }
                 if (button)
                 {
-                    go.AddComponent<BoxCollider>();
+                    // the in-game buttons wait, hidden and not touchable, until the code shows them
+                    go.AddComponent<BoxCollider>().enabled = !InGameButtons.Contains(name);
                     if (name.StartsWith("buttonArrow")) go.AddComponent<ButtonArrowHandler>().slideDir = name == "buttonArrowRX" ? 1 : 0;
                     else go.AddComponent<ButtonStandardHandler>();
                 }

@@ -101,6 +101,13 @@ namespace RainbowTrail.Tests
             return handler;
         }
 
+        // The cannon's colour as the prefabs name it ("Blue"), read from its texture.
+        public string CannonColor()
+        {
+            string color = Named("cannon")[0].renderer.material.mainTexture.name.Split('_')[2];
+            return char.ToUpper(color[0]) + color.Substring(1);
+        }
+
         public bool Printed(string deviceEvent) => Player.Events.Any(e => e.Contains(deviceEvent));
 
         public void Dispose() { File.Delete(PrefsFile); }

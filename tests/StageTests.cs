@@ -26,14 +26,14 @@ namespace RainbowTrail.Tests
             var energy = Game.Named("std")[0];
             if (LoopHandler.gameInPause) game.Do("click buttonResume2", "wait 2");
             var cannon = Game.Named("cannon")[0];
-            string color = cannon.renderer.material.mainTexture.name.Split('_')[2];
-            var target = Game.Named("std" + char.ToUpper(color[0]) + color.Substring(1)).FirstOrDefault() ?? game.Drop("std" + char.ToUpper(color[0]) + color.Substring(1) + "Energy", 0.6f, -17.5f).gameObject;
+            string color = game.CannonColor();
+            var target = Game.Named("std" + color).FirstOrDefault() ?? game.Drop("std" + color + "Energy", 0.6f, -17.5f).gameObject;
             Vector3 at = target.transform.position;
             game.Do($"click {at.x} {at.y}");
             Assert.Equal("x 0", Text("textShootCounter"));
             Assert.NotEqual(0f, cannon.transform.eulerAngles.z);
             game.Do($"click {at.x} {at.y}");
-            Assert.Single(Game.Named(color + "Comet"));
+            Assert.Single(Game.Named(color.ToLower() + "Comet"));
             game.Do("wait 1.5");
             Assert.Equal(ElementHandler.STD_ENERGY_SCORE, ScoreHandler.totalScore);
             Assert.Equal(1, ScoreHandler.numEnergy);
@@ -130,6 +130,48 @@ namespace RainbowTrail.Tests
             game.Do("click buttonPause", "wait 2", "click buttonRetry", "wait 5");
             Assert.Equal(LoopHandler.INGAME_STATE, LoopHandler.loopMainState);
             Assert.Equal(1, StageHandler.currentStage);
+        }
+    
+        // Reaches the stage's target with one absorbed energy of the cannon's colour, the given stars caught.
+        static void ClearWith(Game game, int stars)
+        {
+            for (int i = 0; i < 5 && LoopHandler.loopMainState == LoopHandler.INGAME_STATE; i++)
+            {
+                game.Do("wait 2");
+                if (LoopHandler.gameInPause) game.Do("click buttonResume2", "wait 2");
+                string color = game.CannonColor();
+                var energy = game.Drop("std" + color + "Energy", 0.8f, -17f);
+                if (color != game.CannonColor()) continue;
+                foreach (Transform other in GeneratorHandler.generatorTransform) if (other != energy.transform) Object.Destroy(other.gameObject);
+                ScoreHandler.numStars = stars;
+                ScoreHandler.starsGenerated = 3;
+                ScoreHandler.totalScore = ScoreHandler.scoreToReach - 1;
+                game.Do("click 0.8 -17", "wait 3");
+            }
+            Assert.Equal(LoopHandler.STAGECLEAR_STATE, LoopHandler.loopMainState);
+        }
+
+        [Fact]
+        public void ThreeStarsArePerfectTheEighthStageOpensTheNextWorldAndBetterStarsAreKept()
+        {
+            string prefs = Path.GetTempFileName();
+            File.WriteAllLines(prefs, new[] { "stage8-unlock=1", "stage8-stars=2" });
+            using var game = Game.WithPrefs(prefs).ToStage(8);
+            Assert.Equal(8, StageHandler.currentStage);
+            ClearWith(game, 3);
+            Assert.Equal("Perfect!", Text("textStageClear"));
+            Assert.Equal(1, LoopHandler.worldsUnlockedList[1]);
+            Assert.Contains("stage8-stars=3", File.ReadAllLines(game.PrefsFile));
+            Assert.Contains("stage9-unlock=1", File.ReadAllLines(game.PrefsFile));
+            game.Do("click buttonRetry", "wait 5");
+            ClearWith(game, 1);
+            Assert.Equal("Complete!", Text("textStageClear"));
+            Assert.Equal(3, LoopHandler.stagesStarsCollectedList[7]);
+            Assert.Contains("stage8-stars=3", File.ReadAllLines(game.PrefsFile));
+            game.Do("click buttonNextStage", "wait 5");
+            Assert.Equal(2, StageHandler.currentWorld);
+            Assert.Equal(9, StageHandler.currentStage);
+            File.Delete(prefs);
         }
     }
 }
