@@ -188,6 +188,19 @@ namespace RainbowTrail.Tests
             Assert.False(LoopHandler.gameInPause);
         }
 
+        [Fact]
+        public void TheGeneratorDropsAStarWhenAskedAndABurstOfEnergiesAsAMalus()
+        {
+            using var game = Quiet();
+            GeneratorHandler.generateStar = true;
+            GeneratorHandler.generateMalus = true;
+            game.Do("wait 0.1");
+            Assert.False(GeneratorHandler.generateStar || GeneratorHandler.generateMalus);
+            Assert.Single(Game.Named("star(Clone)"));
+            Assert.Equal(GeneratorHandler.MALUS_ENERGIES, Game.Named("std").Length);
+            Assert.Equal(GeneratorHandler.MALUS_ENERGIES, GeneratorHandler.numBlueEnergy + GeneratorHandler.numRedEnergy + GeneratorHandler.numGreenEnergy + GeneratorHandler.numPurpleEnergy + GeneratorHandler.numYellowEnergy);
+        }
+
         static HashSet<int> Kinds(Game game, float seconds, out int spawned)
         {
             var seen = new HashSet<GameObject>();

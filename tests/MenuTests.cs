@@ -28,6 +28,14 @@ namespace RainbowTrail.Tests
             Assert.Contains("music Audio/crazy_kangaroo_full_loop playing", screen);
             Assert.True(game.Printed("music play Audio/crazy_kangaroo_full_loop"));
             Assert.Contains(Player.Objects(), go => go.name == "ShootingStar(Clone)");
+            var title = Player.Objects().First(go => go.name == "eTitle").transform;
+            var scale = title.localScale;
+            game.Do("wait 0.5");
+            Assert.NotEqual(scale, title.localScale);
+            game.Do("click buttonStart", "wait 2");
+            scale = title.localScale;
+            game.Do("wait 0.5");
+            Assert.Equal(scale, title.localScale);
         }
 
         [Fact]

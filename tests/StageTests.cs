@@ -38,8 +38,11 @@ namespace RainbowTrail.Tests
             Assert.Equal(ElementHandler.STD_ENERGY_SCORE, ScoreHandler.totalScore);
             Assert.Equal(1, ScoreHandler.numEnergy);
             Assert.True(game.Printed("sound Audio/Effects/energy_absorb"));
-            game.Do("wait 3");
-            Assert.Equal("x 1", Text("textShootCounter"));
+            var counter = Game.Named("textShootCounter")[0].transform;
+            for (int i = 0; i < 400 && Text("textShootCounter") != "x 1"; i++) game.Do("wait 0.0167");
+            Assert.True(counter.localScale.x > ScoreHandler.START_X_SCALE);
+            game.Do("wait 0.5");
+            Assert.Equal(new Vector3(ScoreHandler.START_X_SCALE, ScoreHandler.START_Y_SCALE, 1), counter.localScale);
         }
 
         [Fact]
