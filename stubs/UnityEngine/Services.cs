@@ -12,7 +12,7 @@ namespace UnityEngine
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class SleepTimeout
     {
@@ -100,7 +100,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) =>
             Values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { Values.Clear(); }
         public static void Save() { File.WriteAllLines(path, Values.OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Key + "=" + kv.Value)); }
     }
@@ -124,14 +123,11 @@ namespace UnityEngine
         }
     }
 
-    // There is no network here: a download finishes at once with nothing and an error.
+    // There is no network here: a download finishes at once, with nothing.
     public sealed class WWW
     {
-        public readonly string url;
-        public WWW(string url) { this.url = url; }
-        public bool isDone => true;
+        public WWW(string url) { }
         public string text => "";
-        public string error => "no network";
     }
 }
 
