@@ -1,5 +1,5 @@
-// Starts the game as the device would: the platform, screen and prefs file from the command line, the two
-// levels registered, level 0 loaded.
+// Starts the game as the device would: the platform, screen, prefs file and being offline from the command
+// line, the two levels registered, level 0 loaded.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -10,17 +10,18 @@ namespace RainbowTrail.Example
     {
         public static void Start(string[] args)
         {
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
                 {
-                    case "--platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]); break;
+                    case "--platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]); break;
                     case "--screen":
-                        var size = args[i + 1].Split('x');
+                        var size = args[++i].Split('x');
                         Screen.width = int.Parse(size[0], CultureInfo.InvariantCulture);
                         Screen.height = int.Parse(size[1], CultureInfo.InvariantCulture);
                         break;
-                    case "--prefs": PlayerPrefs.path = args[i + 1]; break;
+                    case "--prefs": PlayerPrefs.path = args[++i]; break;
+                    case "--offline": Application.internetReachability = NetworkReachability.NotReachable; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
