@@ -9,18 +9,7 @@ namespace RainbowTrail.Tests
 {
     public class ElementRulesTests
     {
-        // A stage of world 1 whose generator makes nothing more and with no element left: the cannon stays blue.
-        // (Closing a how-to panel with the mouse also fires a comet straight up: elements stand off x = 0.)
-        static Game Quiet()
-        {
-            var game = new Game().ToStage();
-            typeof(GeneratorHandler).GetField("genTTL", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(Game.Named("GeneratorHandler")[0].GetComponent<GeneratorHandler>(), float.MaxValue);
-            foreach (var e in Game.Named("std")) Object.Destroy(e);
-            GeneratorHandler.numBlueEnergy = GeneratorHandler.numRedEnergy = GeneratorHandler.numGreenEnergy = GeneratorHandler.numPurpleEnergy = GeneratorHandler.numYellowEnergy = 0;
-            game.Do("wait 3");
-            return game;
-        }
+        static Game Quiet() => new Game().ToStage().Quiet();
 
         // Fires at an element once no comet is left on screen.
         static void Fire(Game game, ElementHandler at, float wait = 1.5f)

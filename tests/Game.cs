@@ -82,6 +82,18 @@ namespace RainbowTrail.Tests
             return this;
         }
 
+        // The stage's generator makes nothing more, the elements it made are gone and the cannon is blue again.
+        // (Closing a how-to panel with the mouse also fires a comet straight up: elements stand off x = 0.)
+        public Game Quiet()
+        {
+            typeof(GeneratorHandler).GetField("genTTL", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Named("GeneratorHandler")[0].GetComponent<GeneratorHandler>(), float.MaxValue);
+            foreach (var e in Named("std")) UnityEngine.Object.Destroy(e);
+            GeneratorHandler.numBlueEnergy = GeneratorHandler.numRedEnergy = GeneratorHandler.numGreenEnergy = GeneratorHandler.numPurpleEnergy = GeneratorHandler.numYellowEnergy = 0;
+            Do("wait 3", "click 0 -17", "wait 3");
+            return this;
+        }
+
         public static GameObject[] Named(string prefix) => Player.Objects().Where(go => go.name.StartsWith(prefix)).ToArray();
 
         // An element of the game's own prefabs dropped where the generator would put it, waited for until it lives.

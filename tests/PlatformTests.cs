@@ -97,7 +97,7 @@ namespace RainbowTrail.Tests
         [Fact]
         public void SocialGamingSignsInCountsEnergiesReportsProgressAndForgetsOnClear()
         {
-            using var game = Android().ToStage();
+            using var game = Android().ToStage().Quiet();
             Assert.True(game.Printed("social sign-in local player"));
             Assert.Equal(SocialGaming.CONNECTED, SocialGaming.state);
             for (int i = 0; i < 5 && SocialGaming.totalEnergy == 0; i++)
@@ -153,7 +153,7 @@ namespace RainbowTrail.Tests
             Assert.True(game.Printed("review prompt \"Rate Rainbow Trail!\""));
             Player.Events.Clear();
             game.Do("click buttonWorldSnap", "wait 2", "click buttonStage01", "wait 4", "click buttonResume2");
-            for (int i = 0; i < 80 && LoopHandler.loopMainState != LoopHandler.GAMEOVER_STATE; i++)
+            for (int i = 0; i < 140 && LoopHandler.loopMainState != LoopHandler.GAMEOVER_STATE; i++)
             {
                 game.Do("wait 0.5");
                 if (LoopHandler.gameInPause && LoopHandler.loopMainState == LoopHandler.INGAME_STATE) game.Do("click buttonResume2");

@@ -49,7 +49,7 @@ namespace RainbowTrail.Tests
         public void AnEnergyNearTheLineTurnsItRedAndTouchingItEndsTheStageRetryAndMenuFollow()
         {
             using var game = new Game().ToStage();
-            for (int i = 0; i < 60 && LoopHandler.loopMainState == LoopHandler.INGAME_STATE; i++)
+            for (int i = 0; i < 140 && LoopHandler.loopMainState == LoopHandler.INGAME_STATE; i++)
             {
                 game.Do("wait 0.5");
                 if (LoopHandler.gameInPause && LoopHandler.loopMainState == LoopHandler.INGAME_STATE) game.Do("click buttonResume2");

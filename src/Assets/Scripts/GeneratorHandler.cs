@@ -99,14 +99,15 @@ public class GeneratorHandler : MonoBehaviour {
   [System.NonSerialized]
   public static float SPAWN_Y = 2.4f;
 
+  // an element every 0.8 s on stage 1: the field fills, so that a comet meets several of its colour in a row
   [System.NonSerialized]
-  public static float BASE_INTERVAL = 2.2f;
+  public static float BASE_INTERVAL = 0.8f;
 
   [System.NonSerialized]
-  public static float MIN_INTERVAL = 0.7f;
+  public static float MIN_INTERVAL = 0.5f;
 
   [System.NonSerialized]
-  public static float INTERVAL_STEP = 0.03f;
+  public static float INTERVAL_STEP = 0.005f;
 
   // the special kinds in the order of their how-to panels, and the stage each first appears in
   [System.NonSerialized]

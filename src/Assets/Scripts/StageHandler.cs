@@ -17,12 +17,13 @@ public class StageHandler : MonoBehaviour {
   [System.NonSerialized]
   public static int STAGES_COUNT = 48;
 
-  // the gravity that makes the elements fall, stronger as the stages go
+  // the gravity that makes the elements fall, stronger as the stages go; with the elements' drag of 3 an energy
+  // takes about 40 s from the top of the stage to the line on stage 1, and about 25 s on stage 48
   [System.NonSerialized]
-  public static float FALL_GRAVITY = 1.2f;
+  public static float FALL_GRAVITY = 0.3f;
 
   [System.NonSerialized]
-  public static float FALL_GRAVITY_STEP = 0.02f;
+  public static float FALL_GRAVITY_STEP = 0.005f;
 
   [System.NonSerialized]
   public static int stageState = NONE;
