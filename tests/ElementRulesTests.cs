@@ -97,16 +97,23 @@ namespace RainbowTrail.Tests
         {
             using var game = Quiet();
             var row = game.Drop("stdRedEnergy", 1.5f, -17.5f);
+            var star = game.Drop("star", -1.5f, -17.5f);
             var laser = game.Drop("laser", -0.6f, -17.5f);
             Fire(game, laser, 1);
             Assert.Equal(ElementHandler.ZOMBIE, row.elementState);
+            Assert.Equal(ElementHandler.LIVE, star.elementState);
+            Assert.Equal(ElementHandler.ET2_SCORE + ElementHandler.STD_ENERGY_SCORE, ScoreHandler.totalScore);
             Assert.True(game.Printed("sound Audio/Effects/laser_beam"));
             game.Do("wait 2");
             Assert.Empty(Game.Named("laserFX"));
             var near = game.Drop("stdGreenEnergy", 0.6f, -16.6f);
+            star = game.Drop("star", -0.4f, -17.2f);
             var bomb = game.Drop("bomb", 0.5f, -17.2f);
+            float score = ScoreHandler.totalScore;
             Fire(game, bomb, 1);
             Assert.Equal(ElementHandler.ZOMBIE, near.elementState);
+            Assert.Equal(ElementHandler.LIVE, star.elementState);
+            Assert.Equal(score + ElementHandler.ET2_SCORE + ElementHandler.STD_ENERGY_SCORE, ScoreHandler.totalScore);
             Assert.True(game.Printed("sound Audio/Effects/vortex_bomb"));
             var falling = game.Drop("stdRedEnergy", 1.4f, -16f);
             falling.rigidbody.useGravity = true;

@@ -64,6 +64,7 @@ namespace RainbowTrail.Tests
             Assert.Contains("text textStatEnergyAbsorb \"energies= 0\"", screen);
             Assert.Contains("text textStatMaxCombo \"max combos= 0\"", screen);
             Assert.Contains("text textStatMaxHit \"max hits= x0\"", screen);
+            Assert.Contains("music Audio/crazy_kangaroo_full_loop stopped", screen);
             game.Do("click buttonRetry", "wait 5");
             Assert.Equal(LoopHandler.INGAME_STATE, LoopHandler.loopMainState);
             Assert.Equal(1, StageHandler.currentStage);
@@ -122,12 +123,15 @@ namespace RainbowTrail.Tests
             {
                 game.Do(pause, "wait 2");
                 Assert.Equal(LoopHandler.PAUSE_STATE, LoopHandler.loopMainState);
-                Assert.Contains("text textPause \"Pause\"", game.Look());
+                string screen = game.Look();
+                Assert.Contains("text textPause \"Pause\"", screen);
+                Assert.Contains("music Audio/crazy_kangaroo_full_loop stopped", screen);
                 var y = energy.position.y;
                 game.Do("wait 2");
                 Assert.Equal(y, energy.position.y);
                 game.Do("resume", pause == "key Escape" ? "key Escape" : "click buttonResume", "wait 2");
                 Assert.Equal(LoopHandler.INGAME_STATE, LoopHandler.loopMainState);
+                Assert.Contains("music Audio/crazy_kangaroo_full_loop playing", game.Look());
                 Assert.True(energy.position.y < y);
             }
             game.Do("click buttonPause", "wait 2", "click buttonRetry", "wait 5");

@@ -89,6 +89,7 @@ namespace UnityEngine
             if (HasQuit) return;
             Time.frameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
+            Time.unscaledDeltaTime = FrameTime;
             Time.time += Time.deltaTime;
             if (Time.deltaTime > 0)
             {

@@ -24,6 +24,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }

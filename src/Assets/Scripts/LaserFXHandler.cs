@@ -96,7 +96,7 @@ public class LaserFXHandler : MonoBehaviour {
                 } else {
                   if (otherElementHandlerScript.elementType == ElementHandler.RAINBOW_ENERGY) {
                     ScoreHandler.ComputeScore(ElementHandler.RAINBOW_ENERGY_SCORE, true, false);
-                  } else {
+                  } else if (otherElementHandlerScript.elementType != ElementHandler.STAR) {
                     ScoreHandler.ComputeScore(ElementHandler.ET2_SCORE, false, false);
                   };
                 };

@@ -152,7 +152,7 @@ public class AudioManager : MonoBehaviour
     {
         if ((LoopHandler.gameInPause && AudioManager.fadeState == NONE))
             return;
-        float dT = Time.deltaTime;
+        float dT = Time.unscaledDeltaTime;
         if (!(dT < 0.0625f))
             dT = 0.0625f;
         if (AudioManager.fadeState == MUSIC_FADE_OUT_THEN_PLAY)

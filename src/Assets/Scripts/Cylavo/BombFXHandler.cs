@@ -108,7 +108,7 @@ public class BombFXHandler : MonoBehaviour
                         ScoreHandler.ComputeScore(ElementHandler.GHOST_ENERGY_SCORE, true, false);
                     else if ((eH.elementType == ElementHandler.RAINBOW_ENERGY))
                         ScoreHandler.ComputeScore(ElementHandler.RAINBOW_ENERGY_SCORE, true, false);
-                    else
+                    else if ((eH.elementType != ElementHandler.STAR))
                         ScoreHandler.ComputeScore(ElementHandler.ET2_SCORE, false, false);
                 }
             }
