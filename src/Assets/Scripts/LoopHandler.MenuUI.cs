@@ -437,7 +437,7 @@ public partial class LoopHandler : MonoBehaviour
 	}
 	
 	/*
-	 *	E: read stage unlock tables -> align level progression
+	 *	read stage unlock tables -> align level progression
 	 */
 	private void AlignSocialGamingData()
 	{

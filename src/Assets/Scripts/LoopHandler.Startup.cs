@@ -6,17 +6,12 @@ public partial class LoopHandler : MonoBehaviour
 
     public virtual void Awake()
     {
-        var that = this;
-
-        // logo_renderer
         eLogoRenderer.enabled = false;
 
-        // title_renderer
         eTitleRenderer.enabled = true;
         eWorldStarsCollectedRenderer.enabled = true;
         eWorldPadlockRenderer.enabled = false;
 
-        // stars_collected_renderers
         eStage01Star1Renderer.enabled = true;
         eStage01Star2Renderer.enabled = true;
         eStage01Star3Renderer.enabled = true;
@@ -49,12 +44,10 @@ public partial class LoopHandler : MonoBehaviour
         eStage08Star2Renderer.enabled = true;
         eStage08Star3Renderer.enabled = true;
 
-        // bg_renderers
         bgMain01Renderer.enabled = true;
         bgMain02Renderer.enabled = true;
         bgBlackRenderer.enabled = true;
 
-        // button_renderers
         buttonStartRenderer.enabled = true;
         buttonPurchaseRenderer.enabled = true;
         buttonMoreGamesRenderer.enabled = true;
@@ -87,7 +80,6 @@ public partial class LoopHandler : MonoBehaviour
         buttonNextStageRenderer.enabled = false;
         buttonPauseRenderer.enabled = false;
 
-        // ingame_ui
         eFrameInGameRenderer.enabled = false;
         eStar1InGameRenderer.enabled = false;
         eStar2InGameRenderer.enabled = false;
@@ -135,7 +127,6 @@ public partial class LoopHandler : MonoBehaviour
         textStatMaxHit.enabled = false;
         textCurrentUnlockedAchievement.enabled = false;
 
-        // transform_refs
         buttonStartTransform = buttonStartRenderer.transform;
         buttonPurchaseTransform = buttonPurchaseRenderer.transform;
         buttonMoreGamesTransform = buttonMoreGamesRenderer.transform;
@@ -168,10 +159,8 @@ public partial class LoopHandler : MonoBehaviour
         buttonNextStageTransform = buttonNextStageRenderer.transform;
         buttonPauseTransform = buttonPauseRenderer.transform;
 
-        // hud
         eFrameInGameTransform = eFrameInGameRenderer.transform;
 
-        // collider_refs
         buttonStartCollider = buttonStartRenderer.collider;
         buttonPurchaseCollider = buttonPurchaseRenderer.collider;
         buttonMoreGamesCollider = buttonMoreGamesRenderer.collider;
@@ -204,7 +193,6 @@ public partial class LoopHandler : MonoBehaviour
         buttonNextStageCollider = buttonNextStageRenderer.collider;
         buttonPauseCollider = buttonPauseRenderer.collider;
 
-        // main_script_refs
         titleScript = (TitleHandler)eTitleRenderer.transform.GetComponent(typeof(TitleHandler));
         buttonStartScript = (ButtonStandardHandler)buttonStartTransform.GetComponent(typeof(ButtonStandardHandler));
         buttonMoreGamesScript = (ButtonStandardHandler)buttonMoreGamesTransform.GetComponent(typeof(ButtonStandardHandler));
@@ -237,10 +225,7 @@ public partial class LoopHandler : MonoBehaviour
         buttonNextStageScript = (ButtonStandardHandler)buttonNextStageTransform.GetComponent(typeof(ButtonStandardHandler));
         buttonPauseScript = (ButtonStandardHandler)buttonPauseTransform.GetComponent(typeof(ButtonStandardHandler));
 
-        // hud_script_refs
         textShootCounterScript = (TextShootCounterHandler)textShootCounter.GetComponent(typeof(TextShootCounterHandler));
-
-        // screen_ar_calc_and_collider_placement
 
         if (Screen.width >= Screen.height)
         {
@@ -367,13 +352,13 @@ public partial class LoopHandler : MonoBehaviour
         Physics.gravity = new Vector3(0,15,0);
 
         // init user data
-        that.InitUserData();
+        InitUserData();
 
         // place ui elements
-        that.PlaceUIElementsBasedOnAR();
+        PlaceUIElementsBasedOnAR();
 
         // starting ui
-        that.ActivateUI(true, false);
+        ActivateUI(true, false);
 
         // lots of heap allocation to avoid gc during playing to the levels
         object[] x = new object[2048];
@@ -383,7 +368,7 @@ public partial class LoopHandler : MonoBehaviour
         x = null;
 
         // unload unused assets
-        that.UnloadUnusedGameAssets();
+        UnloadUnusedGameAssets();
     }
 
     public virtual IEnumerator Start()

@@ -5,11 +5,9 @@ public partial class LoopHandler : MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update ()
 	{
-		LoopHandler obj_Selff = this;
-		
-		float valueF = Time.deltaTime;
-		if(valueF > 0.0625f) valueF = 0.0625f;
-		if(interstitialTimer != -1) interstitialTimer += valueF;
+		float dt = Time.deltaTime;
+		if(dt > 0.0625f) dt = 0.0625f;
+		if(interstitialTimer != -1) interstitialTimer += dt;
 		
 		RaycastHit hit = new RaycastHit();
 		
@@ -141,24 +139,24 @@ public partial class LoopHandler : MonoBehaviour
 			{
 				if(!eLogoRenderer.enabled)
 				{
-					obj_Selff.LoadMenuAssets();
+					LoadMenuAssets();
 					camScript.Init(false);
 					
 					eLogoRenderer.enabled = true;
 					
-					float valueFA = 0; Color colorRGBA = eLogoRenderer.material.color; colorRGBA.a = valueFA;eLogoRenderer.material.color = colorRGBA;
+					float alpha = 0; Color color = eLogoRenderer.material.color; color.a = alpha;eLogoRenderer.material.color = color;
 				}
 				else
 				{
 					if(camScript.camState == CameraHandler.IDLE)
 					{
-						float valueFA = eLogoRenderer.material.color.a + valueF * 0.75f; Color colorRGBA = eLogoRenderer.material.color; colorRGBA.a = valueFA;eLogoRenderer.material.color = colorRGBA;
+						float alpha = eLogoRenderer.material.color.a + dt * 0.75f; Color color = eLogoRenderer.material.color; color.a = alpha;eLogoRenderer.material.color = color;
 						
 						if(!(eLogoRenderer.material.color.a < 1.0f))
 						{
 							timer1 = 0;
 							
-							float valueFB = 1.0f; Color colorRGBA2 = eLogoRenderer.material.color; colorRGBA2.a = valueFB;eLogoRenderer.material.color = colorRGBA2;
+							float finalAlpha = 1.0f; Color finalColor = eLogoRenderer.material.color; finalColor.a = finalAlpha;eLogoRenderer.material.color = finalColor;
 							
 							loopSubState = UPDATE_STATE;
 						}
@@ -179,13 +177,13 @@ public partial class LoopHandler : MonoBehaviour
 				}
 				else
 				{
-					timer1 += valueF;
+					timer1 += dt;
 				}
 			}
 			// EXIT_STATE
 			else if(loopSubState == EXIT_STATE)
 			{
-				float valueFA = eLogoRenderer.material.color.a - valueF * 0.75f; Color colorRGBA = eLogoRenderer.material.color; colorRGBA.a = valueFA;eLogoRenderer.material.color = colorRGBA;
+				float alpha = eLogoRenderer.material.color.a - dt * 0.75f; Color color = eLogoRenderer.material.color; color.a = alpha;eLogoRenderer.material.color = color;
 				
 				if(!(eLogoRenderer.material.color.a > 0))
 				{
@@ -196,7 +194,7 @@ public partial class LoopHandler : MonoBehaviour
 					
 					shootingStarGeneratorScript.Init();
 					
-					if(!isContent1Unlocked) obj_Selff.StartCoroutine(obj_Selff.ShowBannerAd(true, 0));
+					if(!isContent1Unlocked) StartCoroutine(ShowBannerAd(true, 0));
 					
 					textLoading.gameObject.active = false;
 					textLoading.enabled = false;
@@ -219,13 +217,13 @@ public partial class LoopHandler : MonoBehaviour
 				{
 					textLoading.enabled = false;
 					
-					obj_Selff.ActivateUI(true, false);
+					ActivateUI(true, false);
 					
-					float valueFA = bgBlackRenderer.material.color.a - valueF * 0.5f; Color colorRGBA = bgBlackRenderer.material.color; colorRGBA.a = valueFA;bgBlackRenderer.material.color = colorRGBA;
+					float alpha = bgBlackRenderer.material.color.a - dt * 0.5f; Color color = bgBlackRenderer.material.color; color.a = alpha;bgBlackRenderer.material.color = color;
 					
 					if(!(bgBlackRenderer.material.color.a > 0))
 					{
-						float valueFB = 0; Color colorRGBA2 = bgBlackRenderer.material.color; colorRGBA2.a = valueFB;bgBlackRenderer.material.color = colorRGBA2;
+						float finalAlpha = 0; Color finalColor = bgBlackRenderer.material.color; finalColor.a = finalAlpha;bgBlackRenderer.material.color = finalColor;
 						
 						shootingStarGeneratorScript.Init();
 						
@@ -233,7 +231,7 @@ public partial class LoopHandler : MonoBehaviour
 						
 						timer1 = 2.0f; timer2 = 2.0f; timer3 = 2.0f; timer4 = 2.0f; timer5 = 2.0f; timer6 = 2.0f;
 						
-						if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) obj_Selff.ShowExtraInterstitialAd(STANDARD, INTERSTITIAL_MENU_FREQUENCY);
+						if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) ShowExtraInterstitialAd(STANDARD, INTERSTITIAL_MENU_FREQUENCY);
 						if(requestMoreApps) requestMoreApps=false;
 						if(devicePlatform == PLATFORM_ANDROID)
 						{
@@ -255,7 +253,7 @@ public partial class LoopHandler : MonoBehaviour
 					
 					angleRot1 = 0.0f;
 					
-					if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) obj_Selff.ShowExtraInterstitialAd(STANDARD, INTERSTITIAL_MENU_FREQUENCY);
+					if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) ShowExtraInterstitialAd(STANDARD, INTERSTITIAL_MENU_FREQUENCY);
 					if(requestMoreApps) requestMoreApps=false;
 					if(devicePlatform == PLATFORM_ANDROID)
 					{
@@ -272,21 +270,21 @@ public partial class LoopHandler : MonoBehaviour
 			// UPDATE_STATE
 			else if(loopSubState == UPDATE_STATE)
 			{
-				float valueFA = 0.0f;
+				float pulse = 0.0f;
 				
-				timer1 += valueF;
-				timer2 += valueF;
-				timer3 += valueF;
-				timer4 += valueF;
-				timer5 += valueF;
-				timer6 += valueF;
+				timer1 += dt;
+				timer2 += dt;
+				timer3 += dt;
+				timer4 += dt;
+				timer5 += dt;
+				timer6 += dt;
 				
-				angleRot1 += valueF;
+				angleRot1 += dt;
 				
-				valueFA = Mathf.Sin(angleRot1 * 4) * 0.25f;
-				buttonSocialCometTransform.localScale = defaultSCButtonScale + new Vector3(valueFA, valueFA, 0);
-				valueFA = Mathf.Sin(angleRot1 * 6) * 0.5f;
-				buttonPurchaseTransform.localScale = defaultPurchaseButtonScale + new Vector3(valueFA, valueFA, 0);
+				pulse = Mathf.Sin(angleRot1 * 4) * 0.25f;
+				buttonSocialCometTransform.localScale = defaultSCButtonScale + new Vector3(pulse, pulse, 0);
+				pulse = Mathf.Sin(angleRot1 * 6) * 0.5f;
+				buttonPurchaseTransform.localScale = defaultPurchaseButtonScale + new Vector3(pulse, pulse, 0);
 				
 				// Button Pressed: PLAY
 				if(needInteractionStartButton && camScript.camState == CameraHandler.IDLE)
@@ -441,7 +439,7 @@ public partial class LoopHandler : MonoBehaviour
 			// UPDATE_STATE
 			else if(loopSubState == UPDATE_STATE)
 			{
-				timer1 += valueF;
+				timer1 += dt;
 				
 				// Button Pressed: MUSIC
 				if(needInteractionMusicButton && camScript.camState == CameraHandler.IDLE)
@@ -525,7 +523,7 @@ public partial class LoopHandler : MonoBehaviour
 					}
 					else if(devicePlatform == PLATFORM_DESKTOP)
 					{
-						obj_Selff.ClearUserData();
+						ClearUserData();
 					}
 
 				}
@@ -569,9 +567,9 @@ public partial class LoopHandler : MonoBehaviour
 				
 				if(currentWorldSnapshot < worldsSnapTexList.Length - 1) buttonArrowRXScript.Init(); else buttonArrowRXScript.Clear();
 				
-				obj_Selff.UpdateMenuUIWorldsPadlock();
+				UpdateMenuUIWorldsPadlock();
 				
-				obj_Selff.UpdateMenuUIWorldsStarsCollected();
+				UpdateMenuUIWorldsStarsCollected();
 				
 				if(devicePlatform == PLATFORM_ANDROID && Application.internetReachability != NetworkReachability.NotReachable && interstitialShowInterval != 1)
 				{
@@ -625,9 +623,9 @@ public partial class LoopHandler : MonoBehaviour
 					
 					buttonWorldSnapRenderer.material.mainTexture = worldsSnapTexList[currentWorldSnapshot];
 					
-					obj_Selff.UpdateMenuUIWorldsPadlock();
+					UpdateMenuUIWorldsPadlock();
 					
-					obj_Selff.UpdateMenuUIWorldsStarsCollected();
+					UpdateMenuUIWorldsStarsCollected();
 					
 					if(currentWorldSnapshot == 0)
 					{
@@ -676,9 +674,9 @@ public partial class LoopHandler : MonoBehaviour
 					
 					buttonWorldSnapRenderer.material.mainTexture = worldsSnapTexList[currentWorldSnapshot];
 					
-					obj_Selff.UpdateMenuUIWorldsPadlock();
+					UpdateMenuUIWorldsPadlock();
 					
-					obj_Selff.UpdateMenuUIWorldsStarsCollected();
+					UpdateMenuUIWorldsStarsCollected();
 					
 					if(currentWorldSnapshot == 0)
 					{
@@ -737,7 +735,7 @@ public partial class LoopHandler : MonoBehaviour
 					
 					StageHandler.currentWorld = currentWorldSnapshot + 1;
 					
-					obj_Selff.UpdateMenuUIStagesNumbers();
+					UpdateMenuUIStagesNumbers();
 				}
 				
 				loopSubState = ENTER_STATE;
@@ -751,11 +749,11 @@ public partial class LoopHandler : MonoBehaviour
 			// ENTER_STATE
 			if(loopSubState == ENTER_STATE)
 			{
-				obj_Selff.UpdateMenuUIStagesUnlocked();
+				UpdateMenuUIStagesUnlocked();
 				
-				obj_Selff.UpdateMenuUIStagesStars();
+				UpdateMenuUIStagesStars();
 				
-				if(SocialGaming.state == SocialGaming.CONNECTED) obj_Selff.AlignSocialGamingData();
+				if(SocialGaming.state == SocialGaming.CONNECTED) AlignSocialGamingData();
 				
 				loopSubState = UPDATE_STATE;
 			}
@@ -882,17 +880,17 @@ public partial class LoopHandler : MonoBehaviour
 				// Transitioning
 				if(loopNewState == INGAME_STATE)
 				{
-					float valueFA = bgBlackRenderer.material.color.a + valueF * 0.5f; Color colorRGBA = bgBlackRenderer.material.color; colorRGBA.a = valueFA;bgBlackRenderer.material.color = colorRGBA;
+					float alpha = bgBlackRenderer.material.color.a + dt * 0.5f; Color color = bgBlackRenderer.material.color; color.a = alpha;bgBlackRenderer.material.color = color;
 					
 					if(!(bgBlackRenderer.material.color.a < 1.0f))
 					{
 						needInGameFadeIn = true;
 						
-						float valueFB = 1.0f; Color colorRGBA2 = bgBlackRenderer.material.color; colorRGBA2.a = valueFB;bgBlackRenderer.material.color = colorRGBA2;
+						float finalAlpha = 1.0f; Color finalColor = bgBlackRenderer.material.color; finalColor.a = finalAlpha;bgBlackRenderer.material.color = finalColor;
 
 						textLoading.enabled = true;
 						
-						obj_Selff.ActivateUI(false, true);
+						ActivateUI(false, true);
 						
 						shootingStarGeneratorScript.Clear();
 						
@@ -914,11 +912,11 @@ public partial class LoopHandler : MonoBehaviour
 					
 					buttonArrowLXScript.Clear();buttonArrowRXScript.Clear();
 					
-					obj_Selff.UnloadMenuAssets();
+					UnloadMenuAssets();
 					
 					stageScript.CleanUp();
 					
-					obj_Selff.LoadInGameAssets();
+					LoadInGameAssets();
 					
 					if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 					{
@@ -959,7 +957,7 @@ public partial class LoopHandler : MonoBehaviour
 					buttonPauseRenderer.enabled = true;
 					buttonPauseCollider.enabled = true;
 					
-					if(!isContent1Unlocked) obj_Selff.StartCoroutine(obj_Selff.ShowBannerAd(false, 4.0f));
+					if(!isContent1Unlocked) StartCoroutine(ShowBannerAd(false, 4.0f));
 					
 					if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 					{
@@ -983,7 +981,7 @@ public partial class LoopHandler : MonoBehaviour
 					buttonPauseRenderer.enabled = true;
 					buttonPauseCollider.enabled = true;
 					
-					if(!isContent1Unlocked) obj_Selff.StartCoroutine(obj_Selff.ShowBannerAd(false, 2.0f));
+					if(!isContent1Unlocked) StartCoroutine(ShowBannerAd(false, 2.0f));
 					
 					if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 					{
@@ -998,14 +996,14 @@ public partial class LoopHandler : MonoBehaviour
 			{
 				if(needInGameFadeIn)
 				{
-					float valueFA = bgBlackRenderer.material.color.a - valueF * 0.75f; Color colorRGBA = bgBlackRenderer.material.color; colorRGBA.a = valueFA;bgBlackRenderer.material.color = colorRGBA;
+					float alpha = bgBlackRenderer.material.color.a - dt * 0.75f; Color color = bgBlackRenderer.material.color; color.a = alpha;bgBlackRenderer.material.color = color;
 					
 					if(!(bgBlackRenderer.material.color.a > 0))
 					{
 						needInGameFadeIn = false;
 						bgBlackRenderer.enabled = false;
 						
-						float valueFB = 0; Color colorRGBA2 = bgBlackRenderer.material.color; colorRGBA2.a = valueFB;bgBlackRenderer.material.color = colorRGBA2;
+						float finalAlpha = 0; Color finalColor = bgBlackRenderer.material.color; finalColor.a = finalAlpha;bgBlackRenderer.material.color = finalColor;
 					}
 				}
 				else if(needGameoverState)
@@ -1070,18 +1068,18 @@ public partial class LoopHandler : MonoBehaviour
 						buttonPauseCollider.enabled = false;
 					}
 					
-					int auxValue = CannonHandler.maxCometsOnScreen - CannonHandler.currentCometsOnScreen; if(auxValue < 0) auxValue = 0;
-					if(auxValue != lastShootCounterValue)
+					int shootCounterValue = CannonHandler.maxCometsOnScreen - CannonHandler.currentCometsOnScreen; if(shootCounterValue < 0) shootCounterValue = 0;
+					if(shootCounterValue != lastShootCounterValue)
 					{
 						if(lastShootCounterValue <= 0) textShootCounterScript.Init();
 						
-						lastShootCounterValue = auxValue;
+						lastShootCounterValue = shootCounterValue;
 						
 						if(lastShootCounterValue == 0) textShootCounter.material.color = new Color(1.0f,0.0f,0.0f);
 						else if(lastShootCounterValue == 1) textShootCounter.material.color = new Color(1.0f,1.0f,0.0f);
 						else textShootCounter.material.color = new Color(0.0f,1.0f,0.0f);
 
-						textShootCounter.text = "x " + auxValue;
+						textShootCounter.text = "x " + shootCounterValue;
 					}
 				}
 
@@ -1100,7 +1098,7 @@ public partial class LoopHandler : MonoBehaviour
 				buttonPauseRenderer.enabled = false;
 				buttonPauseCollider.enabled = false;
 				
-				if(!isContent1Unlocked) obj_Selff.StartCoroutine(obj_Selff.ShowBannerAd(true, 0));
+				if(!isContent1Unlocked) StartCoroutine(ShowBannerAd(true, 0));
 				
 				if(devicePlatform == PLATFORM_IOS || devicePlatform == PLATFORM_ANDROID)
 				{
@@ -1123,7 +1121,7 @@ public partial class LoopHandler : MonoBehaviour
 			// ENTER_STATE
 			if(loopSubState == ENTER_STATE)
 			{
-				if(obj_Selff.ShowInGameSubMenu(valueF))
+				if(ShowInGameSubMenu(dt))
 				{
 					gameInPause = true;
 					Time.timeScale = 0;
@@ -1186,7 +1184,7 @@ public partial class LoopHandler : MonoBehaviour
 			// EXIT_STATE
 			else if(loopSubState == EXIT_STATE)
 			{
-				if(obj_Selff.HideInGameSubMenu(valueF))
+				if(HideInGameSubMenu(dt))
 				{
 					needPauseState = false;
 					
@@ -1202,11 +1200,11 @@ public partial class LoopHandler : MonoBehaviour
 				}
 				else if(!needPauseState)
 				{
-					float valueFA = bgBlackRenderer.material.color.a + valueF * 0.5f; Color colorRGBA = bgBlackRenderer.material.color; colorRGBA.a = valueFA;bgBlackRenderer.material.color = colorRGBA;
+					float alpha = bgBlackRenderer.material.color.a + dt * 0.5f; Color color = bgBlackRenderer.material.color; color.a = alpha;bgBlackRenderer.material.color = color;
 					
 					if(!(bgBlackRenderer.material.color.a <= 1))
 					{
-						float valueFB = 1.0f; Color colorRGBA2 = bgBlackRenderer.material.color; colorRGBA2.a = valueFB;bgBlackRenderer.material.color = colorRGBA2;
+						float finalAlpha = 1.0f; Color finalColor = bgBlackRenderer.material.color; finalColor.a = finalAlpha;bgBlackRenderer.material.color = finalColor;
 						
 						textLoading.enabled = true;
 					}
@@ -1221,11 +1219,11 @@ public partial class LoopHandler : MonoBehaviour
 							camScript.Clear(false);
 							stageScript.ClearFinal(true);
 							
-							obj_Selff.UnloadInGameAssets();
+							UnloadInGameAssets();
 							
 							stageScript.CleanUp();
 
-							obj_Selff.LoadMenuAssets();
+							LoadMenuAssets();
 							
 							AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
 						}
@@ -1255,7 +1253,7 @@ public partial class LoopHandler : MonoBehaviour
 			// ENTER_STATE
 			if(loopSubState == ENTER_STATE)
 			{
-				if(obj_Selff.ShowInGameSubMenu(valueF))
+				if(ShowInGameSubMenu(dt))
 				{
 					gameInPause = true;
 					Time.timeScale = 0;
@@ -1264,7 +1262,7 @@ public partial class LoopHandler : MonoBehaviour
 					
 					PlayerPrefs.Save();
 					
-					if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) obj_Selff.ShowExtraInterstitialAd(CHARTBOOST, INTERSTITIAL_INGAME_FREQUENCY);
+					if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) ShowExtraInterstitialAd(CHARTBOOST, INTERSTITIAL_INGAME_FREQUENCY);
 					
 					loopSubState = UPDATE_STATE;
 				}
@@ -1305,18 +1303,18 @@ public partial class LoopHandler : MonoBehaviour
 			// EXIT_STATE
 			else if(loopSubState == EXIT_STATE)
 			{
-				if(obj_Selff.HideInGameSubMenu(valueF))
+				if(HideInGameSubMenu(dt))
 				{
 					needGameoverState = false;
 					bgBlackRenderer.enabled = true;
 				}
 				else if(!needGameoverState)
 				{
-					float valueFA = bgBlackRenderer.material.color.a + valueF * 0.5f; Color colorRGBA = bgBlackRenderer.material.color; colorRGBA.a = valueFA;bgBlackRenderer.material.color = colorRGBA;
+					float alpha = bgBlackRenderer.material.color.a + dt * 0.5f; Color color = bgBlackRenderer.material.color; color.a = alpha;bgBlackRenderer.material.color = color;
 					
 					if(!(bgBlackRenderer.material.color.a <= 1))
 					{
-						float valueFB = 1.0f; Color colorRGBA2 = bgBlackRenderer.material.color; colorRGBA2.a = valueFB;bgBlackRenderer.material.color = colorRGBA2;
+						float finalAlpha = 1.0f; Color finalColor = bgBlackRenderer.material.color; finalColor.a = finalAlpha;bgBlackRenderer.material.color = finalColor;
 						
 						textLoading.enabled = true;
 					}
@@ -1331,11 +1329,11 @@ public partial class LoopHandler : MonoBehaviour
 							camScript.Clear(false);
 							stageScript.ClearFinal(true);
 							
-							obj_Selff.UnloadInGameAssets();
+							UnloadInGameAssets();
 							
 							stageScript.CleanUp();
 							
-							obj_Selff.LoadMenuAssets();
+							LoadMenuAssets();
 							
 							AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
 						}
@@ -1365,7 +1363,7 @@ public partial class LoopHandler : MonoBehaviour
 			// ENTER_STATE
 			if(loopSubState == ENTER_STATE)
 			{
-				if(obj_Selff.ShowInGameSubMenu(valueF))
+				if(ShowInGameSubMenu(dt))
 				{
 					gameInPause = true;
 					Time.timeScale = 0;
@@ -1374,7 +1372,7 @@ public partial class LoopHandler : MonoBehaviour
 					
 					PlayerPrefs.Save();
 					
-					if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) obj_Selff.ShowExtraInterstitialAd(CHARTBOOST, INTERSTITIAL_INGAME_FREQUENCY);
+					if(!isContent1Unlocked && Application.internetReachability != NetworkReachability.NotReachable) if(!isSamsungAndroidMarket || samsungExtraAds) ShowExtraInterstitialAd(CHARTBOOST, INTERSTITIAL_INGAME_FREQUENCY);
 					
 					loopSubState = UPDATE_STATE;
 				}
@@ -1436,7 +1434,7 @@ public partial class LoopHandler : MonoBehaviour
 			// EXIT_STATE
 			else if(loopSubState == EXIT_STATE)
 			{
-				if(obj_Selff.HideInGameSubMenu(valueF))
+				if(HideInGameSubMenu(dt))
 				{
 					needStageclearState = false;
 					isNextStageAvailable = false;
@@ -1444,11 +1442,11 @@ public partial class LoopHandler : MonoBehaviour
 				}
 				else if(!needStageclearState)
 				{
-					float valueFA = bgBlackRenderer.material.color.a + valueF * 0.5f; Color colorRGBA = bgBlackRenderer.material.color; colorRGBA.a = valueFA;bgBlackRenderer.material.color = colorRGBA;
+					float alpha = bgBlackRenderer.material.color.a + dt * 0.5f; Color color = bgBlackRenderer.material.color; color.a = alpha;bgBlackRenderer.material.color = color;
 					
 					if(!(bgBlackRenderer.material.color.a <= 1))
 					{
-						float valueFB = 1.0f; Color colorRGBA2 = bgBlackRenderer.material.color; colorRGBA2.a = valueFB;bgBlackRenderer.material.color = colorRGBA2;
+						float finalAlpha = 1.0f; Color finalColor = bgBlackRenderer.material.color; finalColor.a = finalAlpha;bgBlackRenderer.material.color = finalColor;
 						
 						textLoading.enabled = true;
 					}
@@ -1463,11 +1461,11 @@ public partial class LoopHandler : MonoBehaviour
 							camScript.Clear(false);
 							stageScript.ClearFinal(true);
 							
-							obj_Selff.UnloadInGameAssets();
+							UnloadInGameAssets();
 							
 							stageScript.CleanUp();
 							
-							obj_Selff.LoadMenuAssets();
+							LoadMenuAssets();
 							
 							AudioManager.PlayMusic(AudioManager.MENU_MUSIC);
 						}
