@@ -1,5 +1,4 @@
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public partial class LoopHandler : MonoBehaviour
@@ -111,9 +110,9 @@ public partial class LoopHandler : MonoBehaviour
 					{
 						ScoreHandler.FlushCombosStat();
 					}
-					textStatEnergyAbsorb.text = RuntimeServices.op_Addition("energies= ", ScoreHandler.numEnergy);
-					textStatMaxCombo.text = RuntimeServices.op_Addition("max combos= ", ScoreHandler.numCombos);
-					textStatMaxHit.text = RuntimeServices.op_Addition("max hits= x", ScoreHandler.maxHits);
+					textStatEnergyAbsorb.text = "energies= " + ScoreHandler.numEnergy;
+					textStatMaxCombo.text = "max combos= " + ScoreHandler.numCombos;
+					textStatMaxHit.text = "max hits= x" + ScoreHandler.maxHits;
 					if (needPauseState)
 					{
 						if (SocialGaming.state == SocialGaming.CONNECTED)
@@ -138,7 +137,7 @@ public partial class LoopHandler : MonoBehaviour
 						if (stagesUnlockedList[StageHandler.currentStage - 1] != 2)
 						{
 							stagesUnlockedList[StageHandler.currentStage - 1] = 2;
-							PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stage", StageHandler.currentStage), "-unlock"), 2);
+							PlayerPrefs.SetInt("stage" + StageHandler.currentStage + "-unlock", 2);
 						}
 						if (StageHandler.currentStage < StageHandler.STAGES_COUNT && stagesUnlockedList[StageHandler.currentStage] == 0)
 						{
@@ -147,12 +146,12 @@ public partial class LoopHandler : MonoBehaviour
 								worldsUnlockedList[StageHandler.currentWorld] = 1;
 							}
 							stagesUnlockedList[StageHandler.currentStage] = 1;
-							PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stage", StageHandler.currentStage + 1), "-unlock"), 1);
+							PlayerPrefs.SetInt("stage" + (StageHandler.currentStage + 1) + "-unlock", 1);
 						}
 						if (ScoreHandler.numStars > stagesStarsCollectedList[StageHandler.currentStage - 1])
 						{
 							stagesStarsCollectedList[StageHandler.currentStage - 1] = ScoreHandler.numStars;
-							PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stage", StageHandler.currentStage), "-stars"), ScoreHandler.numStars);
+							PlayerPrefs.SetInt("stage" + StageHandler.currentStage + "-stars", ScoreHandler.numStars);
 							int firstStageIndex = 0;
 							firstStageIndex = StageHandler.currentWorld switch
 							{
