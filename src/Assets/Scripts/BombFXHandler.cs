@@ -34,8 +34,8 @@ public class BombFXHandler : MonoBehaviour
         if (!(dT < 0.0625f))
             dT = 0.0625f;
         float scaleAdd = default(float);
-        float y;
-        Color tV4;
+        float alpha;
+        Color color;
         if ((this.bombFXState == LIVE))
         {
             if (!(this.scaleVector.x < 4f))
@@ -63,12 +63,10 @@ public class BombFXHandler : MonoBehaviour
                 this.scaleVector.x = (this.scaleVector.y = (this.scaleVector.z = 0));
             if (!(this.bombFXRenderer.material.color.a <= 0))
             {
-                y = (this.bombFXRenderer.material.color.a - dT);
-                tV4 = this.bombFXRenderer.material.color;
-                float tV5;
-                tV4.a = (tV5 = y);
-                Color tV6;
-                this.bombFXRenderer.material.color = (tV6 = tV4);
+                alpha = (this.bombFXRenderer.material.color.a - dT);
+                color = this.bombFXRenderer.material.color;
+                color.a = alpha;
+                this.bombFXRenderer.material.color = color;
             }
             else
             {
