@@ -47,8 +47,8 @@ public class CannonHandler : MonoBehaviour {
 	private Vector3 tmpVec = new Vector3(0.0f, 0.0f, 0.0f);
 	public static int BOUNCE = 4;
 	public static float MAX_SCALE = 0.7f;
-	public static float P1_BOUNCE = 3.1415927f * BOUNCE;
-	public static float P2_BOUNCE = 3.1415927f * 1.5f;
+	public static float P1_BOUNCE = Mathf.PI * BOUNCE;
+	public static float P2_BOUNCE = Mathf.PI * 1.5f;
 	private bool bounceCannon;
 	
 	/* gameplay protection */
@@ -151,11 +151,11 @@ public class CannonHandler : MonoBehaviour {
 		GameObject yellowCometPrefab = (GameObject)Resources.Load("Prefabs/yellowComet");
 		GameObject superCometPrefab = (GameObject)Resources.Load("Prefabs/superComet");
 		
-		GameObject redGodCometPrefab = (GameObject)Resources.Load("Prefabs/redQuartet");
-		GameObject blueGodCometPrefab = (GameObject)Resources.Load("Prefabs/blueQuartet");
-		GameObject greenGodCometPrefab = (GameObject)Resources.Load("Prefabs/greenQuartet");
-		GameObject purpleGodCometPrefab = (GameObject)Resources.Load("Prefabs/purpleQuartet");
-		GameObject yellowGodCometPrefab = (GameObject)Resources.Load("Prefabs/yellowQuartet");
+		GameObject redQuartetPrefab = (GameObject)Resources.Load("Prefabs/redQuartet");
+		GameObject blueQuartetPrefab = (GameObject)Resources.Load("Prefabs/blueQuartet");
+		GameObject greenQuartetPrefab = (GameObject)Resources.Load("Prefabs/greenQuartet");
+		GameObject purpleQuartetPrefab = (GameObject)Resources.Load("Prefabs/purpleQuartet");
+		GameObject yellowQuartetPrefab = (GameObject)Resources.Load("Prefabs/yellowQuartet");
 		
 		redComet = redCometPrefab.transform;
 		blueComet = blueCometPrefab.transform;
@@ -164,11 +164,11 @@ public class CannonHandler : MonoBehaviour {
 		yellowComet = yellowCometPrefab.transform;
 		superComet = superCometPrefab.transform;
 		
-		redQuartet = redGodCometPrefab.transform;
-		blueQuartet = blueGodCometPrefab.transform;
-		greenQuartet = greenGodCometPrefab.transform;
-		purpleQuartet = purpleGodCometPrefab.transform;
-		yellowQuartet = yellowGodCometPrefab.transform;
+		redQuartet = redQuartetPrefab.transform;
+		blueQuartet = blueQuartetPrefab.transform;
+		greenQuartet = greenQuartetPrefab.transform;
+		purpleQuartet = purpleQuartetPrefab.transform;
+		yellowQuartet = yellowQuartetPrefab.transform;
 		
 		/* Initial color */
 		currentColor = BLUE;
@@ -619,7 +619,7 @@ public class CannonHandler : MonoBehaviour {
 		return angle;
 	}
 	
-	public static float ComputeOrientedAngleSlow2(Vector3 v1, Vector3 v2){
+	public static float ComputeOrientedAngleSlow(Vector3 v1, Vector3 v2){
 		float dotProd = Vector3.Dot(v1, v2);
 		float angle = Vector3.Angle(v1, v2);
 		if(Mathf.Abs(angle)>0.001f) angle = Vector3.Cross(v2, v1).z < 0.0f?-angle:angle;

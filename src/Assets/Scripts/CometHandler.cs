@@ -103,16 +103,13 @@ public class CometHandler : MonoBehaviour
                     //fix scale
                     scaleVector.x = scaleVector.y = scaleVector.z = cometSize;
                     Vector3 tmpScale = cometTransform.localScale;
-                    float scaleFloat = scaleVector.x;
-                    tmpScale.z = scaleFloat;
+                    tmpScale.z = scaleVector.x;
                     cometTransform.localScale = tmpScale;
-                    scaleFloat = scaleVector.x;
                     tmpScale = cometTransform.localScale;
-                    tmpScale.y = scaleFloat;
+                    tmpScale.y = scaleVector.x;
                     cometTransform.localScale = tmpScale;
-                    scaleFloat = scaleVector.x;
                     tmpScale = cometTransform.localScale;
-                    tmpScale.x = scaleFloat;
+                    tmpScale.x = scaleVector.x;
                     cometTransform.localScale = tmpScale;
                     cometState = LIVE;
                 }
@@ -169,7 +166,7 @@ public class CometHandler : MonoBehaviour
 			{
 				#region comet-elementEnergy triggers
 	        	float angle = 0;
-		        float zFloat = 0;
+		        float randomValue = 0;
 				if(other.CompareTag("ET1") || other.CompareTag("ET2"))
 				{
 					ElementHandler tmpElementHandler = (ElementHandler)other.gameObject.GetComponent(typeof(ElementHandler));
@@ -557,7 +554,7 @@ public class CometHandler : MonoBehaviour
 		                else if (elementType == ElementHandler.DEFLECTOR)
 		                {
 		                        float oldDsx = -cometTransform.right.x;
-		                        angle = CannonHandler.ComputeOrientedAngleSlow2(-cometTransform.right, tmpElementHandler.transform.up);
+		                        angle = CannonHandler.ComputeOrientedAngleSlow(-cometTransform.right, tmpElementHandler.transform.up);
 		                        cometTransform.Rotate(0, 0, angle);
 		                        tmpElementHandler.Clear(false);                        
 		                        if (Mathf.Sign(-cometTransform.right.x) != Mathf.Sign(oldDsx))
@@ -580,36 +577,36 @@ public class CometHandler : MonoBehaviour
 		                }
 		                else if (elementType == ElementHandler.GENERATOR)
 		                {
-		                        zFloat = 0;
+		                        randomValue = 0;
 		                        Transform newEnergy = null;
 		                        for (int i = 0; i < 6; i++)
 		                        {
-		                            zFloat = Random.Range(0, 1f);
-		                            if (zFloat >= 0 && zFloat < 0.2f)
+		                            randomValue = Random.Range(0, 1f);
+		                            if (randomValue >= 0 && randomValue < 0.2f)
 		                            {
 		                                newEnergy = (Transform)Transform.Instantiate(GeneratorHandler.stdBlueEnergy, tmpElementHandler.transform.position, GeneratorHandler.stdBlueEnergy.rotation);
 		                                newEnergy.parent = GeneratorHandler.generatorTransform;
 		                                GeneratorHandler.numBlueEnergy++;
 		                            }
-		                            else if (zFloat >= 0.2f && zFloat < 0.4f)
+		                            else if (randomValue >= 0.2f && randomValue < 0.4f)
 		                            {
 		                                newEnergy = (Transform)Transform.Instantiate(GeneratorHandler.stdRedEnergy, tmpElementHandler.transform.position, GeneratorHandler.stdRedEnergy.rotation);
 		                                newEnergy.parent = GeneratorHandler.generatorTransform;
 		                                GeneratorHandler.numRedEnergy++;
 		                            }
-		                            else if (zFloat >= 0.4f && zFloat < 0.6f)
+		                            else if (randomValue >= 0.4f && randomValue < 0.6f)
 		                            {
 		                                newEnergy = (Transform)Transform.Instantiate(GeneratorHandler.stdGreenEnergy, tmpElementHandler.transform.position, GeneratorHandler.stdGreenEnergy.rotation);
 		                                newEnergy.parent = GeneratorHandler.generatorTransform;
 		                                GeneratorHandler.numGreenEnergy++;
 		                            }
-		                            else if (zFloat >= 0.6f && zFloat < 0.8f)
+		                            else if (randomValue >= 0.6f && randomValue < 0.8f)
 		                            {
 		                                newEnergy = (Transform)Transform.Instantiate(GeneratorHandler.stdPurpleEnergy, tmpElementHandler.transform.position, GeneratorHandler.stdPurpleEnergy.rotation);
 		                                newEnergy.parent = GeneratorHandler.generatorTransform;
 		                                GeneratorHandler.numPurpleEnergy++;
 		                            }
-		                            else if (zFloat >= 0.8f && zFloat <= 1)
+		                            else if (randomValue >= 0.8f && randomValue <= 1)
 		                            {
 		                                newEnergy = (Transform)Transform.Instantiate(GeneratorHandler.stdYellowEnergy, tmpElementHandler.transform.position, GeneratorHandler.stdYellowEnergy.rotation);
 		                                newEnergy.parent = GeneratorHandler.generatorTransform;

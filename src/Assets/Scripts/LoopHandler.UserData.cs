@@ -44,7 +44,7 @@ public partial class LoopHandler : MonoBehaviour {
 		i=0;
 
 		// STAGES
-		stagesUnlockedList = new int[48];
+		stagesUnlockedList = new int[StageHandler.STAGES_COUNT];
 		for (i=0; i<stagesUnlockedList.Length; i++)
 		{
 			stagesUnlockedList[i] = PlayerPrefs.GetInt("stage" + (i+1) + "-unlock", 0);
@@ -68,7 +68,7 @@ public partial class LoopHandler : MonoBehaviour {
 		i=0;
 
 		// STAGES
-		stagesStarsCollectedList = new int[48];
+		stagesStarsCollectedList = new int[StageHandler.STAGES_COUNT];
 		for (i=0; i<stagesStarsCollectedList.Length; i++)
 			stagesStarsCollectedList[i] = PlayerPrefs.GetInt("stage" + (i+1) + "-stars", 0);
 		

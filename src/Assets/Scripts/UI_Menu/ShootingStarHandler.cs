@@ -53,9 +53,9 @@ public class ShootingStarHandler : MonoBehaviour {
 		
 		tr.material.SetColor("_TintColor", colorShootingStar);
 		
-		float _v = Random.Range(MIN_X_POS,MAX_X_POS);
+		float randomX = Random.Range(MIN_X_POS,MAX_X_POS);
 		Vector3 starPosition = shootingStarTransform.position;
-		starPosition.x = _v + shootingStarTransform.parent.position.x;
+		starPosition.x = randomX + shootingStarTransform.parent.position.x;
 		starPosition.y = shootingStarTransform.parent.position.y + 4f;
 		shootingStarTransform.position = starPosition;
 	}
