@@ -79,6 +79,8 @@ namespace RainbowTrail.Tests
         {
             using var game = Quiet();
             var wall = game.Drop("wall", 1f, -17.5f);
+            game.Do("wait 0.5");
+            Assert.Equal(1.5f, wall.transform.localScale.x);
             Fire(game, wall);
             Assert.Equal(1, wall.resistance);
             Assert.Equal(0, CannonHandler.currentCometsOnScreen);
@@ -110,7 +112,9 @@ namespace RainbowTrail.Tests
             star = game.Drop("star", -0.4f, -17.2f);
             var bomb = game.Drop("bomb", 0.5f, -17.2f);
             float score = ScoreHandler.totalScore;
-            Fire(game, bomb, 1);
+            Fire(game, bomb, 0.5f);
+            for (int i = 0; i < 15; i++, game.Do("wait 0.1"))
+                Assert.All(Game.Named("bombFX"), fx => Assert.True(fx.transform.localScale.x >= 0));
             Assert.Equal(ElementHandler.ZOMBIE, near.elementState);
             Assert.Equal(ElementHandler.LIVE, star.elementState);
             Assert.Equal(score + ElementHandler.ET2_SCORE + ElementHandler.STD_ENERGY_SCORE, ScoreHandler.totalScore);

@@ -58,9 +58,9 @@ public class BombFXHandler : MonoBehaviour
             scaleAdd = (dT * SCALE_SPEED);
             this.scaleVector.x = (this.scaleVector.x - scaleAdd);
             this.scaleVector.y = (this.scaleVector.z = this.scaleVector.x);
-            this.bombFXTransform.localScale = this.scaleVector;
             if (!(this.scaleVector.x >= 0))
                 this.scaleVector.x = (this.scaleVector.y = (this.scaleVector.z = 0));
+            this.bombFXTransform.localScale = this.scaleVector;
             if (!(this.bombFXRenderer.material.color.a <= 0))
             {
                 alpha = (this.bombFXRenderer.material.color.a - dT);

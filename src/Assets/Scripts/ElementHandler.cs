@@ -294,12 +294,12 @@ public class ElementHandler : MonoBehaviour {
 
                 if (resistance < 1)
                     Clear(false);
-                else if (resistance == 2 && scaleVector.x != 1.6f) {
+                else if (resistance == 2 && scaleVector.x != 1.5f) {
                     scaleVector.x -= dt;
                     scaleVector.y = scaleVector.z = scaleVector.x;
 
-                    if (scaleVector.x <= 1.6f) {
-                        scaleVector.x = scaleVector.y = scaleVector.z = rigidbody.mass = 1.6f;
+                    if (scaleVector.x <= 1.5f) {
+                        scaleVector.x = scaleVector.y = scaleVector.z = rigidbody.mass = 1.5f;
                         elementTransform.localScale = scaleVector;
                     }
                     else

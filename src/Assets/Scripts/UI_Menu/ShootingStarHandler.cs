@@ -91,7 +91,11 @@ public class ShootingStarHandler : MonoBehaviour {
 	}
 	
 	public void Clear (bool needDestroy) {
-		if (needDestroy) Destroy(gameObject);
+		if (needDestroy) {
+			Destroy(shootingStarRenderer.material);
+			Destroy(tr.material);
+			Destroy(gameObject);
+		}
 		else state = DEAD;
 	}
 }
