@@ -22,7 +22,10 @@ namespace RainbowTrail.Example
             string rest = string.Join(" ", words.Skip(1));
             switch (words[0])
             {
-                case "wait": Player.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+                case "wait":
+                    if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Player.Run(seconds);
+                    else output?.WriteLine($"wait needs seconds, not \"{rest}\"");
+                    break;
                 case "click":
                     if (words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
                         && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
@@ -34,7 +37,10 @@ namespace RainbowTrail.Example
                         else Click(target.transform.position);
                     }
                     break;
-                case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); break;
+                case "key":
+                    if (Enum.TryParse(rest, out KeyCode key)) Player.PressKey(key);
+                    else output?.WriteLine($"no key named {rest}");
+                    break;
                 case "alert": if (!EtceteraAndroidManager.AnswerAlert(rest)) output?.WriteLine($"no dialog with the button {rest}"); break;
                 case "suspend": Player.ApplicationPause(true); break;
                 case "resume": Player.ApplicationPause(false); break;

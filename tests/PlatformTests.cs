@@ -32,7 +32,10 @@ namespace RainbowTrail.Tests
             }
             using var game = Android();
             Application.internetReachability = NetworkReachability.NotReachable;
-            game.ToMainMenu().Do("key Escape", "alert Cancel", "wait 2.5");
+            string typos = game.ToMainMenu().Do("wait", "key Escpe");
+            Assert.Contains("wait needs seconds", typos);
+            Assert.Contains("no key named Escpe", typos);
+            game.Do("key Escape", "alert Cancel", "wait 2.5");
             Assert.True(game.Printed("dialog \"Quit Game\""));
             Assert.False(Player.HasQuit);
             game.Do("click buttonQuit", "alert Quit");
